@@ -1,0 +1,6 @@
+public enum BumperFindOption
+{
+    Any,
+    Smaller,
+    Bigger
+}

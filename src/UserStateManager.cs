@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public sealed class UserStateManager : MonoBehaviour
+{
+    public int rankPoint;
+
+    public int RankPoint
+    {
+        get { return rankPoint; }
+    }
+}
