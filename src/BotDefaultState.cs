@@ -26,8 +26,7 @@ public sealed class BotDefaultState : BotState
 
     IEnumerator Transit()
     {
-        // This loop never waits except in the 10% branch, so both searches run every frame it is
-        // resumed.
+        // One look a frame, unless the bot zones out.
         while (true) {
             // 랜덤하게 멍때리기
             if (Random.value <= 0.1f) {   //10%
@@ -51,6 +50,8 @@ public sealed class BotDefaultState : BotState
                 BotController.SetState<BotFleeState>();
                 yield break;
             }
+
+            yield return null;
         }
     }
 }

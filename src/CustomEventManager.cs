@@ -30,7 +30,6 @@ public static class CustomEventManager
             { "rankPoint", rankPoint }
         });
 
-        // Sent to Tapjoy under the name "rank", the same name SendRank uses.
-        TapjoyUnity.Tapjoy.TrackEvent("rank", rankPoint);
+        TapjoyUnity.Tapjoy.TrackEvent("rankPoint", rankPoint);
     }
 }

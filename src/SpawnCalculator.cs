@@ -16,7 +16,7 @@ public static class SpawnCalculator
         List<Vector3> candidates = new List<Vector3>();
 
         // Shrinks the ground-check radius by 1 each pass, from 3 down to 0, until at least 15
-        // positions are found; a later pass can add positions already found.
+        // positions are found; a position that an earlier pass found is not added again.
         while (candidates.Count < 15 && radius >= 0) {
             for (int x = 0; x < 20; x++) {
                 for (int z = 0; z < 20; z++) {
@@ -35,7 +35,8 @@ public static class SpawnCalculator
                         // Spawns 3 units above the ground hit so trucks drop onto the floor
                         // instead of clipping into it.
                         Vector3 hitPoint = hitInfo.point + Vector3.up * 3;
-                        candidates.Add(hitPoint);
+                        if (!candidates.Contains(hitPoint))
+                            candidates.Add(hitPoint);
                         continue;
                     }
 
@@ -52,7 +53,8 @@ public static class SpawnCalculator
                         RaycastHit hitInfo;
                         Physics.Raycast(new Vector3(ti, 15, tj), Vector3.down, out hitInfo, 16f, -1, QueryTriggerInteraction.Ignore);
                         Vector3 hitPoint = hitInfo.point + Vector3.up * 3;
-                        candidates.Add(hitPoint);
+                        if (!candidates.Contains(hitPoint))
+                            candidates.Add(hitPoint);
                     }
                 }
             }

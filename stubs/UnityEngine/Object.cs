@@ -201,6 +201,12 @@ namespace UnityEngine
             destroyed = true;
         }
 
+        // An active GameObject of that name.
+        public static GameObject Find(string name)
+        {
+            return Engine.objects.Find(found => found.name == name && found.activeInHierarchy);
+        }
+
         public T AddComponent<T>() where T : Component
         {
             var component = (T)Activator.CreateInstance(typeof(T));

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics: rigidbodies move by their velocity and fall where no box collider
-// holds them up; touching sphere colliders are pushed apart and get OnCollisionEnter/Stay; rays hit
-// box colliders (axis-aligned, rotation is not taken).
+// holds them up; touching sphere colliders are pushed apart (a push is also a change of velocity)
+// and get OnCollisionEnter/Stay; rays hit box colliders (axis-aligned, rotation is not taken).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -128,6 +128,8 @@ namespace UnityEngine
                     push.y = 0;
                     a.transform.position += push;
                     b.transform.position -= push;
+                    a.velocity += push / deltaTime;
+                    b.velocity -= push / deltaTime;
 
                     var point = Vector3.LerpUnclamped(centerA, centerB, radiusA / (radiusA + radiusB));
                     var message = contacts.Contains((a, b)) ? "OnCollisionStay" : "OnCollisionEnter";
