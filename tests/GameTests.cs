@@ -76,23 +76,12 @@ public sealed class GameTests
         Assert.Equal(player.transform, bot.GetComponent<SteeringSeek>().target);
         Assert.Equal(5, wander.maxVelocity);
 
-        // Charged and facing the target within 5: dash, then back after the dash's time.
-        Put(player, 4, 0, 0, 0);
-        bot.AddDashCharge(1);
-        Engine.Step();
-        Assert.IsType<BotDashState>(controller.CurrentState);
-        Assert.True(wander.sleep);
-        Assert.NotNull(Child(bot, "DashFire"));
-        Engine.Run(111);
-        Assert.IsNotType<BotDashState>(controller.CurrentState);
-        Assert.False(wander.sleep);
-
         // A target at or below 3 is dropped; then the bot looks again each frame.
-        Put(bot, 0, 0, 0, 0, false);
         Put(player, 50, 50, 0, 0).transform.position = new Vector3(50, 2, 50);
         Engine.Step();
         Assert.IsType<BotDefaultState>(controller.CurrentState);
-        Put(player, 10, 0, 0, 0);
+        Assert.Null(bot.GetComponent<SteeringSeek>().target);
+        Put(player, 4, 0, 0, 0);
         Engine.Step();
         Assert.IsType<BotAttackState>(controller.CurrentState);
 
@@ -104,6 +93,23 @@ public sealed class GameTests
         Put(player, 15, 15, 0, 0);
         Engine.Run(276);
         Assert.IsType<BotDefaultState>(controller.CurrentState);
+
+        // Attacking, charged and facing the target within 5: dash, then the default state after
+        // its time.
+        bot.SizeUp(4, null);
+        Put(bot, 0, 0, 0, 0, false);
+        Put(player, 4, 0, 0, 0);
+        bot.GetComponent<Enemy>().StartBot();
+        bot.AddDashCharge(1);
+        Engine.Step();
+        Assert.IsType<BotDashState>(controller.CurrentState);
+        Assert.True(wander.sleep);
+        Assert.NotNull(Child(bot, "DashFire"));
+        player.SizeUp(3, null);
+        Put(player, 15, 15, 0, 0);
+        Engine.Run(111);
+        Assert.IsType<BotDefaultState>(controller.CurrentState);
+        Assert.False(wander.sleep);
     }
 
     [Fact]
@@ -156,7 +162,7 @@ public sealed class GameTests
     [Fact]
     public void AFallenTruckIsKilledAndItsLastContactGrows()
     {
-        var bumpers = Round(1);
+        var bumpers = Round(2);
         bumpers[1].SizeUp(1, null);
         var killer = Put(bumpers[0], 0, 0, 0, 8);
         var victim = Put(bumpers[1], 3, 0, 180, 1);
@@ -166,17 +172,18 @@ public sealed class GameTests
         Engine.Step();
 
         Assert.True(victim == null);
-        Assert.Equal(3, killer.Level);
-        Assert.Equal(5.6f, killer.power, 4);
+        Assert.Equal((3, 5.6f, 9.5f), (killer.Level, killer.power, killer.GetComponent<Vehicle>().speed));
         Assert.NotNull(Child(killer.GetComponentInChildren<Truck>(), "LevelUp"));
         Assert.NotNull(GameObject.Find("Explosion"));
         var debris = GameObject.Find("DestructiveTruck(Clone)");
         Assert.All(debris.transform.Cast<Transform>(), piece => Assert.Equal(color, piece.GetComponent<Renderer>().material.color));
 
         // The last truck left is frozen and crowned; the size tween settles; the debris goes.
-        Engine.Run(226);
+        Put(bumpers[2], 0, 20, 0, 0).transform.position = new Vector3(0, -6, 30);
+        Engine.Step();
         Assert.Equal(0, killer.GetComponent<Vehicle>().speed);
         Assert.NotNull(Child(killer.GetComponentInChildren<Truck>(), "Crown"));
+        Engine.Run(230);
         Assert.Equal(1.2f, killer.transform.localScale.x, 3);
         Assert.Null(GameObject.Find("DestructiveTruck(Clone)"));
     }

@@ -4,10 +4,8 @@ namespace UnityEngine
 {
     public enum DepthTextureMode
     {
-        None = 0,
-        Depth = 1,
-        DepthNormals = 2,
-        MotionVectors = 4
+        None,
+        Depth
     }
 
     public sealed class Camera : Behaviour

@@ -42,9 +42,7 @@ namespace UnityEngine
 
     public enum QueryTriggerInteraction
     {
-        UseGlobal,
-        Ignore,
-        Collide
+        Ignore
     }
 
     public static class Physics
