@@ -105,12 +105,13 @@ namespace UnityEngine
             }
 
             var touching = new HashSet<(Rigidbody, Rigidbody)>();
+            var spheres = bodies.ConvertAll(body => body.GetComponent<SphereCollider>());
             for (int i = 0; i < bodies.Count; i++) {
                 for (int j = i + 1; j < bodies.Count; j++) {
                     var a = bodies[i];
                     var b = bodies[j];
-                    var sphereA = a.GetComponent<SphereCollider>();
-                    var sphereB = b.GetComponent<SphereCollider>();
+                    var sphereA = spheres[i];
+                    var sphereB = spheres[j];
                     if (sphereA == null || sphereB == null)
                         continue;
                     var centerA = Center(sphereA);
