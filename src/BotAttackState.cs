@@ -45,7 +45,8 @@ public sealed class BotAttackState : BotState
 
     public override void OnExit()
     {
-        if (targetBumper != null) {
+        // A destroyed target equals null, yet its chase must still be undone.
+        if ((object)targetBumper != null) {
             seek.target = null;
             wander.maxVelocity = lastWanderVelocity;
         }

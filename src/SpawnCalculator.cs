@@ -20,9 +20,8 @@ public static class SpawnCalculator
         while (candidates.Count < 15 && radius >= 0) {
             for (int x = 0; x < 20; x++) {
                 for (int z = 0; z < 20; z++) {
-                    // Points on an axis are tried once because mirroring them would repeat the
-                    // same point.
-                    if (x == 0 || z == 0) {
+                    // The origin is tried once because mirroring it would repeat the same point.
+                    if (x == 0 && z == 0) {
                         float tx = x * unit;
                         float tz = z * unit;
                         var hasGround = hasGroundByRadius(x * unit, z * unit, radius);

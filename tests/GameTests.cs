@@ -110,6 +110,17 @@ public sealed class GameTests
         Engine.Run(111);
         Assert.IsType<BotDefaultState>(controller.CurrentState);
         Assert.False(wander.sleep);
+
+        // A target knocked out mid-chase: the default state, with the wander speed back.
+        bot.SizeUp(2, null);
+        Put(player, 4, 0, 0, 0);
+        bot.GetComponent<Enemy>().StartBot();
+        Engine.Step();
+        Assert.IsType<BotAttackState>(controller.CurrentState);
+        player.Kill();
+        Engine.Run(2);
+        Assert.IsType<BotDefaultState>(controller.CurrentState);
+        Assert.Equal(10, wander.maxVelocity);
     }
 
     [Fact]
