@@ -21,7 +21,7 @@ public sealed class BumperFinder : MonoBehaviour
     {
         var bumpers = bumperManager.AliveBumpers;
         // 9999 caps the search; trucks further than that are never returned.
-        var closetDistance = 9999f;
+        var closestDistance = 9999f;
         Bumper resolvedBumper = null;
 
         foreach (var bumper in bumpers) {
@@ -32,8 +32,8 @@ public sealed class BumperFinder : MonoBehaviour
             var comparableTarget = compareBumpers(me, bumper, option);
 
             // Strict comparison keeps the first found truck when two are equally close.
-            if (comparableTarget && closetDistance > dist) {
-                closetDistance = dist;
+            if (comparableTarget && closestDistance > dist) {
+                closestDistance = dist;
                 resolvedBumper = bumper;
             }
         }
@@ -50,20 +50,20 @@ public sealed class BumperFinder : MonoBehaviour
         // before calling again.
         nearBumpers.Clear();
 
-        foreach (var etherBumper in bumpers) {
+        foreach (var otherBumper in bumpers) {
             // 나이거나 null 이면 무시.
-            if (etherBumper == me || etherBumper == null)
+            if (otherBumper == me || otherBumper == null)
                 continue;
 
-            var dist = (etherBumper.transform.position - me.transform.position).magnitude;
+            var dist = (otherBumper.transform.position - me.transform.position).magnitude;
 
             if (dist > closeDistance)
                 continue;
 
-            var conditioned = compareBumpers(me, etherBumper, option);
+            var conditioned = compareBumpers(me, otherBumper, option);
 
             if (conditioned)
-                nearBumpers.Add(etherBumper);
+                nearBumpers.Add(otherBumper);
         }
 
         return nearBumpers;

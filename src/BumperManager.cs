@@ -45,10 +45,10 @@ public sealed class BumperManager : MonoBehaviour
         aliveBumpers.Add(playerBumper);
     }
 
-    public void GenerateEnemyBumpers(int enmeyCount, float minForce, float maxForce, float angleVelocity)
+    public void GenerateEnemyBumpers(int enemyCount, float minForce, float maxForce, float angleVelocity)
     {
         // 적을 생성
-        for (int i = 0; i < enmeyCount; i++) {
+        for (int i = 0; i < enemyCount; i++) {
             var spawnPos = ConsumeSpawnPos();
             var enemyBumper = CreateBumper(enemyPrefab, spawnPos, Random.Range(0, 360));
             aliveBumpers.Add(enemyBumper);

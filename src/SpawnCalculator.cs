@@ -77,15 +77,15 @@ public static class SpawnCalculator
         float[] zFlags = {0, 1, 1, -1, -1};
 
         for (int i = 0; i < xFlags.Length; i++) {
-            Vector3 randomPos = new Vector3(
+            Vector3 rayOrigin = new Vector3(
                                     tx + (radius * xFlags[i]),
                                     15,
                                     tz + (radius * zFlags[i])
                                 );
             // Casts from height 15 for 16 units, so ground must lie between y -1 and 15.
-            var appendGroundHit = Physics.Raycast(randomPos, Vector3.down, 16f, -1, QueryTriggerInteraction.Ignore);
+            var groundHit = Physics.Raycast(rayOrigin, Vector3.down, 16f, -1, QueryTriggerInteraction.Ignore);
 
-            if (!appendGroundHit) {
+            if (!groundHit) {
                 hasGround = false;
             }
         }
