@@ -24,13 +24,13 @@ public static class SpawnCalculator
                     if (x == 0 && z == 0) {
                         float tx = x * unit;
                         float tz = z * unit;
-                        var hasGround = hasGroundByRadius(x * unit, z * unit, radius);
+                        var hasGround = hasGroundByRadius(tx, tz, radius);
 
                         if (!hasGround)
                             continue;
 
                         RaycastHit hitInfo;
-                        Physics.Raycast(new Vector3(tx, 15, tz), Vector3.down, out hitInfo, 16f, -1, QueryTriggerInteraction.Ignore);
+                        Physics.Raycast(new Vector3(tx, 15, tz), Vector3.down, out hitInfo, 16f, Physics.AllLayers, QueryTriggerInteraction.Ignore);
                         // Spawns 3 units above the ground hit so trucks drop onto the floor
                         // instead of clipping into it.
                         Vector3 hitPoint = hitInfo.point + Vector3.up * 3;
@@ -39,7 +39,7 @@ public static class SpawnCalculator
                         continue;
                     }
 
-                    // Each off-axis grid point is mirrored into all four quadrants, so a 4-unit
+                    // Every grid point but the origin is mirrored into all four quadrants, so a 4-unit
                     // grid covers 76 by 76 units around the origin.
                     for (int i = 0; i < xFlags.Length; i++) {
                         float ti = x * unit * xFlags[i];
@@ -50,7 +50,7 @@ public static class SpawnCalculator
                             continue;
 
                         RaycastHit hitInfo;
-                        Physics.Raycast(new Vector3(ti, 15, tj), Vector3.down, out hitInfo, 16f, -1, QueryTriggerInteraction.Ignore);
+                        Physics.Raycast(new Vector3(ti, 15, tj), Vector3.down, out hitInfo, 16f, Physics.AllLayers, QueryTriggerInteraction.Ignore);
                         Vector3 hitPoint = hitInfo.point + Vector3.up * 3;
                         if (!candidates.Contains(hitPoint))
                             candidates.Add(hitPoint);
@@ -83,7 +83,7 @@ public static class SpawnCalculator
                                     tz + (radius * zFlags[i])
                                 );
             // Casts from height 15 for 16 units, so ground must lie between y -1 and 15.
-            var groundHit = Physics.Raycast(rayOrigin, Vector3.down, 16f, -1, QueryTriggerInteraction.Ignore);
+            var groundHit = Physics.Raycast(rayOrigin, Vector3.down, 16f, Physics.AllLayers, QueryTriggerInteraction.Ignore);
 
             if (!groundHit) {
                 hasGround = false;

@@ -47,6 +47,7 @@ namespace UnityEngine
 
     public static class Physics
     {
+        public const int AllLayers = -1;
         private const float Gravity = 9.81f;
         private static HashSet<(Rigidbody, Rigidbody)> contacts = new HashSet<(Rigidbody, Rigidbody)>();
 
