@@ -39,8 +39,8 @@ public static class SpawnCalculator
                         continue;
                     }
 
-                    // Every grid point but the origin is mirrored into all four quadrants, so a 4-unit
-                    // grid covers 76 by 76 units around the origin.
+                    // Every grid point but the origin is mirrored into all four quadrants, so a
+                    // 4-unit grid covers 76 by 76 units around the origin.
                     for (int i = 0; i < xFlags.Length; i++) {
                         float ti = x * unit * xFlags[i];
                         float tj = z * unit * zFlags[i];
